@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+public interface IRegisteredComponent
+{
+    Type GetRegisteredComponentBaseClassType();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace ProjectCoffee
+{
+	public class OutTable : MonoBehaviour {
+	}
+}
