@@ -193,7 +193,7 @@ public class StoreItem : MonoBehaviour {
         if (_storeScreen != null) {
             return;
         }
-        _storeScreen = Utils.FindInParents<StoreScreen>(gameObject);
+        _storeScreen = ProjectCoffee.Utils.FindInParents<StoreScreen>(gameObject);
     }
 
     public void Purchase ()

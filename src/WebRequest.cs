@@ -5,7 +5,7 @@ using System.Collections;
 
 public class WebRequest
 {
-    private const string baseURL = "https://game-backend.example/index.php/";
+    private static string baseURL { get { return Environment.GetEnvironmentVariable("GAME_BACKEND_URL") ?? "https://game-backend.example/index.php/"; } }
 
     private GameObject target;
     private string function;

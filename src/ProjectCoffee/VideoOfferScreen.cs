@@ -91,7 +91,7 @@ namespace ProjectCoffee
 			GameManager.Instance.ResetCoffee ();
 		}
 
-		private void ShowInterstitial(){
+		public void ShowInterstitial(){
 			if(_gameOverCounter == 1){
 				AdMobAndroid.requestInterstital ("YOUR_ADMOB_INTERSTITIAL_ID");
 			} else if(_gameOverCounter > 7 && PlayerPrefs.GetInt ("hasIAP") != 1) {
