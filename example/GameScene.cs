@@ -26,11 +26,12 @@ public static class GameScene
         EngineHost.LoadScene(Name);
     }
 
+    // The position is local to the parent.
     private static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform);
-        go.transform.position = new Vector3(x, y, 0);
+        go.transform.localPosition = new Vector3(x, y, 0);
         go.SetActive(active);
         return go;
     }
@@ -70,7 +71,7 @@ public static class GameScene
     {
         var button = Obj(name, parent, active: active);
         Add<Button>(button);
-        if (text != null) Label(name + "Text", button, text);
+        Label(name + "Text", button, text ?? name);
         return button;
     }
 
@@ -106,10 +107,10 @@ public static class GameScene
     private static GameObject Barman(string sku, int coins, GameObject parent, float y)
     {
         var barman = Obj("Barman_" + sku, parent, 0, y);
-        var pivot = Obj("Pivot", barman, 0, y);
-        var body = Sprite("Body_" + sku, pivot, 0, y);
-        var hand = Sprite("Hand_" + sku, pivot, 0.5f, y);
-        var face = Sprite("AngryFace_" + sku, pivot, 0, y + 0.5f, false);
+        var pivot = Obj("Pivot", barman);
+        var body = Sprite("Body_" + sku, pivot);
+        var hand = Sprite("Hand_" + sku, pivot, 0.5f);
+        var face = Sprite("AngryFace_" + sku, pivot, 0, 0.5f, false);
         Add<Barman>(barman, "_name", sku, "_IDBarman", sku, "_pivotBarman", pivot, "_barmanBody", body, "_barmanHand", hand,
             "_barmanFace", face, "_soundScary", "angry_grunt", "_soundScary2", "angry_scream", "_soundScary3", "angry_laugh",
             "_spriteBartender", new Sprite("Bartender_" + sku), "_coinsValue", coins, "_sku", sku);
@@ -157,9 +158,10 @@ public static class GameScene
         Add<BoxCollider>(touch, "size", new Vector3(7, 10, 1));
         var spawn = Obj("CoffeeSpawn", null, 0, -3.5f);
         var target = Obj("TargetCoffee", null, 0, 1);
+        Add<SpriteRenderer>(target, "sprite", new Sprite("TargetCoffee"));
         Add<BoxCollider2D>(target, "isTrigger", true, "size", new Vector2(3, 1));
         Add<TargetCoffee>(target);
-        var perfect = Obj("TargetCoffeePerfect", target, 0, 1);
+        var perfect = Obj("TargetCoffeePerfect", target);
         Add<BoxCollider2D>(perfect, "isTrigger", true, "size", new Vector2(3, 0.3f));
         Add<TargetCoffeePerfect>(perfect);
         var barman = Barman("c1free", 0, null, -4.5f).GetComponent<Barman>();
@@ -169,8 +171,8 @@ public static class GameScene
             "_coffeeList", new List<GameObject> { coffee, beer }, "_coffeeSpawn", spawn.transform, "_efxLaunch", launchEffect,
             "_efxHitTable", tableHitEffect, "_coinsText", coinsText, "_scoreText", scoreText);
         var arm = Obj("Hand", null, -5, 0, false);
-        var pivotArm = Obj("PivotArm", arm, -5, 0);
-        var handSprite = Sprite("HandSprite", pivotArm, -5, 0);
+        var pivotArm = Obj("PivotArm", arm);
+        var handSprite = Sprite("HandSprite", pivotArm);
         Add<HandsManager>(Obj("HandsManager"), "_hand", arm, "_pivotArm", pivotArm, "_spriteHand", handSprite,
             "_particlePerfectTarget", perfectParticle, "_listHand", new List<Hand> { Hand("left"), Hand("right") });
         Add<BarmanManager>(Obj("BarmanManager"), "_initialPosition", Obj("Backstage", null, 0, 20).transform, "_listBarman", barmen);
@@ -209,14 +211,14 @@ public static class GameScene
 
         // The store, away from the bar, its list starting left of the selector.
         var store = Obj("StoreScreen", null, 100, 0, false);
-        var grid = Obj("StoreGrid", store, 98, 0);
+        var grid = Obj("StoreGrid", store, -2);
         var storeItems = new[] { "c1free", "c3", "c5", "c2" };
         var prices = new[] { "0", "20", "40", "0" };
         for (int i = 0; i < storeItems.Length; i++)
         {
-            var item = Obj(storeItems[i], grid, 100 + 2 * i, 0);
+            var item = Obj(storeItems[i], grid, 2 + 2 * i);
             Add<BoxCollider>(item);
-            var soft = Button("SoftCurrencyButton", item, prices[i]);
+            var soft = Button("SoftCurrencyButton", item, prices[i], storeItems[i] != "c2");
             var hard = Button("HardCurrencyButton", item, "", false);
             var picture = Picture("Bartender_" + storeItems[i], item);
             picture.color = Color.gray;
@@ -227,14 +229,16 @@ public static class GameScene
         }
         var storeScreen = Add<StoreScreen>(store, "_storeGrid", grid.transform, "restorePurchasesButton", Add<Button>(Obj("RestorePurchasesButton", store)),
             "_myCoins", Label("StoreCoins", store));
-        var selector = Obj("StoreCollider", store, 100, 0);
+        var selector = Obj("StoreCollider", store);
         Add<BoxCollider>(selector, "isTrigger", true);
         Add<StoreCollider>(selector, "storeScreen", storeScreen, "grid", grid);
         Add<GoogleIABEventListener>(Obj("GoogleIAB"), "_storeScreen", storeScreen);
         Add<StartScreen>(start, "storeScreen", store, "_centerAnchor", center.transform, "_dynamicOptions", options.GetComponent<DynamicOptions>(),
             "_storeScreen", store);
         Add<ScreenHandle>(Obj("ScreenHandle"), "screenList", new List<GameObject> { store });
-        Add<LoadingScreen>(Obj("LoadingScreen"), "_screen", Obj("LoadingWindow", null, 0, hiddenY, false), "_centerPosition", center.transform);
+        var loading = Obj("LoadingWindow", null, 0, hiddenY, false);
+        Label("LoadingText", loading, "Loading...");
+        Add<LoadingScreen>(Obj("LoadingScreen"), "_screen", loading, "_centerPosition", center.transform);
 
         // The about screen.
         var about = Obj("AboutWindow", null, 0, 0, false);
@@ -268,6 +272,7 @@ public static class GameScene
             "_buttonHire", Button("HireButton", hire), "_imageBartender", Picture("HireBartender", hire), "_hirePrice", Label("HirePrice", hire),
             "_myCoinsText", Label("HireCoins", hire), "_bartenderName", Label("HireBartenderName", hire), "_flashEFX", flashEffect);
         var giftWindow = Obj("GiftWindow", null, 0, hiddenY, false);
+        Label("GiftText", giftWindow, "Free gift!");
         Add<GiftScreen>(Obj("GiftScreen"), "_screen", giftWindow, "_anchorCenter", center.transform,
             "_buttonGift", Button("GetGiftButton", giftWindow), "_buttonGift2", Button("GetGiftButton2", giftWindow),
             "_listTransformCoins", new List<Transform> { Obj("GiftCoinSpot", giftWindow).transform }, "_prefabCoin", coinEffect,
@@ -275,10 +280,15 @@ public static class GameScene
             "_cashier", Sprite("Cashier", giftWindow).gameObject);
 
         // Popups.
-        Add<RateGamePopup>(Obj("RateGamePopup"), "_window", Obj("RateWindow", null, 0, 0, false), "_background", Obj("RateBackground", active: false));
-        Add<ExitPopup>(Obj("ExitPopup"), "_window", Obj("ExitWindow", null, 0, hiddenY, false), "_background", Obj("ExitBackground", active: false),
-            "_anchorCenter", center.transform);
-        Add<BuyPopup>(Obj("BuyPopup"), "_window", Obj("BuyWindow", null, 0, hiddenY, false), "_background", Obj("BuyBackground", active: false),
+        var rate = Obj("RateWindow", null, 0, 0, false);
+        Label("RateText", rate, "Enjoying the game? Rate it!");
+        Add<RateGamePopup>(Obj("RateGamePopup"), "_window", rate, "_background", Obj("RateBackground", active: false));
+        var exit = Obj("ExitWindow", null, 0, hiddenY, false);
+        Label("ExitText", exit, "Leave the bar?");
+        Add<ExitPopup>(Obj("ExitPopup"), "_window", exit, "_background", Obj("ExitBackground", active: false), "_anchorCenter", center.transform);
+        var buy = Obj("BuyWindow", null, 0, hiddenY, false);
+        Label("BuyText", buy, "No more ads: get a bartender in the store");
+        Add<BuyPopup>(Obj("BuyPopup"), "_window", buy, "_background", Obj("BuyBackground", active: false),
             "_storeScreen", store, "_anchorCenter", center.transform);
     }
 }

@@ -22,10 +22,8 @@ public static class AudioController
         if (musicEnabled) Debug.Log("Music: " + audioId);
     }
 
-    public static void StopAll()
-    {
-        Debug.Log("Audio: stop all");
-    }
+    // Nothing sounds for long here, so there is nothing to stop.
+    public static void StopAll() { }
 
     public static void EnableMusic(bool enabled) { musicEnabled = enabled; }
 
