@@ -36,6 +36,11 @@ namespace ProjectCoffee
         private Text _scoreText;
 
         private string _skuBarman = string.Empty;
+        private readonly string[] _beerAchievements =
+        {
+            PrjCoffeeGPS.achievement_1_beer, PrjCoffeeGPS.achievement_2_beers, PrjCoffeeGPS.achievement_3_beers,
+            PrjCoffeeGPS.achievement_4_beers, PrjCoffeeGPS.achievement_5_beers
+        };
 
         public bool hasCoffee;
 
@@ -255,23 +260,9 @@ namespace ProjectCoffee
 
             int beers = PlayerPrefs.GetInt(BEER_COUNTER, 0) + 1;
             PlayerPrefs.SetInt(BEER_COUNTER, beers);
-            switch (beers)
+            if (beers <= _beerAchievements.Length)
             {
-                case 1:
-                    Social.ReportProgress(PrjCoffeeGPS.achievement_1_beer, 100, (bool success) => { });
-                    break;
-                case 2:
-                    Social.ReportProgress(PrjCoffeeGPS.achievement_2_beers, 100, (bool success) => { });
-                    break;
-                case 3:
-                    Social.ReportProgress(PrjCoffeeGPS.achievement_3_beers, 100, (bool success) => { });
-                    break;
-                case 4:
-                    Social.ReportProgress(PrjCoffeeGPS.achievement_4_beers, 100, (bool success) => { });
-                    break;
-                case 5:
-                    Social.ReportProgress(PrjCoffeeGPS.achievement_5_beers, 100, (bool success) => { });
-                    break;
+                Social.ReportProgress(_beerAchievements[beers - 1], 100, (bool success) => { });
             }
         }
 

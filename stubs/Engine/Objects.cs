@@ -278,7 +278,7 @@ namespace UnityEngine
                 var script = this as MonoBehaviour;
                 if (script == null || !gameObject.activeInHierarchy) return;
                 if (value) EngineHost.Activate(script);
-                else EngineHost.Deactivate(script);
+                else EngineHost.Send(script, "OnDisable", null);
             }
         }
 
