@@ -16,7 +16,8 @@ public static class GameScene
 
     private static GameObject _prefabs;
 
-    // Loads the language as the game's first scene does, then the game scene.
+    // Loads the language as the game's first scene does, then the game scene, and shows its
+    // first frame.
     public static void Start()
     {
         EngineHost.RegisterScene(Name, Build);
@@ -24,6 +25,7 @@ public static class GameScene
         LanguageManager.LoadLanguage();
         for (int i = 0; i < 60 && !LanguageManager.IsReady; i++) EngineHost.RunFrame();
         EngineHost.LoadScene(Name);
+        EngineHost.RunFrame();
     }
 
     // The position is local to the parent.

@@ -46,7 +46,7 @@ public class StoreItem : MonoBehaviour {
 
     private void Awake ()
     {
-
+        FindStoreScreen();
     }
 
     private void OnEnable ()

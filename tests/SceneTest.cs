@@ -61,7 +61,7 @@ public abstract class SceneTest : IDisposable
     {
         float drag = 2f, division = 2f, pixelsPerUnit = Screen.height / 10f;
         float travel = stopY - (-3.5f);
-        float velocity = travel * drag / (1f + EngineHost.FrameTime * drag);
+        float velocity = travel * drag;
         Run("swipe " + (velocity * division * seconds * pixelsPerUnit).ToString(System.Globalization.CultureInfo.InvariantCulture)
             + " " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }

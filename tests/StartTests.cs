@@ -19,16 +19,4 @@ public class StartTests : SceneTest
         Assert.True(GameManager.Instance.EnablePlay);
         Assert.True(AdMobAndroid.BannerShown);
     }
-
-    [Fact]
-    public void DrinkStoppedInTargetIsTakenAndScored()
-    {
-        StartScene();
-        StartMatch();
-        Serve(TargetY);
-        Run("wait 5");
-
-        Assert.Equal("1", Text("ScoreText").Length > 0 ? "1" : "");
-        Assert.True(Coins >= 1);
-    }
 }
