@@ -168,8 +168,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -259,9 +257,7 @@ namespace UnityEngine
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -326,11 +322,6 @@ namespace UnityEngine
         {
             foreach (var coroutine in EngineHost.coroutines)
                 if (coroutine.owner == this && ReferenceEquals(coroutine.routine, routine)) coroutine.done = true;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
         }
 
         public void StopAllCoroutines()

@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Escape, RightArrow }
+    public enum KeyCode { None, RightArrow }
 
     public struct Touch
     {
@@ -41,11 +41,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly List<Touch> touches = new List<Touch>();
-        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+        // No keyboard here: the host feeds touches only.
+        public static bool GetKeyDown(KeyCode key) { return false; }
     }
 
     public static class PlayerPrefs

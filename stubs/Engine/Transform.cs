@@ -24,24 +24,19 @@ namespace UnityEngine
             set { _localPosition = _parent == null ? value : value - _parent.position; }
         }
 
-        public Transform parent
-        {
-            get { return _parent; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return _parent; } }
 
         public Transform GetChild(int index) { return children[index]; }
 
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
-        public void SetParent(Transform parent, bool worldPositionStays)
+        // The world position stays.
+        public void SetParent(Transform parent)
         {
             var world = position;
             bool was = gameObject.activeInHierarchy;
             Attach(parent);
-            if (worldPositionStays) position = world;
+            position = world;
             if (was != gameObject.activeInHierarchy) EngineHost.Propagate(gameObject, !was);
         }
 
