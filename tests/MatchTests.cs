@@ -7,8 +7,7 @@ public abstract class MatchScene : SceneTest
 {
     protected static GameObject Drink { get { return GameObject.Find("coffee(Clone)") ?? GameObject.Find("beer(Clone)"); } }
 
-    // Above the target's centre, inside it but outside its perfect zone, whether Serve stops the
-    // drink where asked or about 3% short (as it does now, see the report).
+    // Above the target's centre: inside it but outside its perfect zone.
     protected const float InTarget = 0.66f;
 
     // A drink stopped inside the target but outside its perfect zone, then taken.
