@@ -18,8 +18,6 @@ public abstract class MatchScene : SceneTest
 
     // Preferences left by an earlier session.
     protected static void SetCoins(int coins) { PlayerPrefs.SetString("ENCRYPTED_COINS", EncryptionClient.EncryptData(coins.ToString())); }
-
-    protected static bool Active(string name) { return GameObject.Find(name) != null; }
 }
 
 public class MatchTests : MatchScene

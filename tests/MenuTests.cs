@@ -6,8 +6,6 @@ using Xunit;
 
 public class MenuTests : SceneTest
 {
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
-
     static Color Flag(string name) { return GameObject.Find(name).GetComponent<Image>().color; }
 
     [Fact]
@@ -15,24 +13,24 @@ public class MenuTests : SceneTest
     {
         StartScene();
         Run("wait 0.1", "press DynamicOptions ToggleDynamicOptions", "wait 0.5");
-        Assert.True(Shown("AchievementsButton") && Shown("LeaderboardButton") && !Shown("GooglePlayButton"));
+        Assert.True(Active("AchievementsButton") && Active("LeaderboardButton") && !Active("GooglePlayButton"));
         Run("press DynamicOptions ToggleSound", "press DynamicOptions ToggleRumble",
             "press DynamicOptions ShowAchievements", "press DynamicOptions ShowLeaderboard");
-        Assert.True(Shown("SoundOff") && Shown("RumbleOff") && AudioController.IsSoundMuted());
+        Assert.True(Active("SoundOff") && Active("RumbleOff") && AudioController.IsSoundMuted());
         Assert.False(CameraManager.Instance.RumbleEnabled);
         Assert.Contains("Google Play Games achievements", Log);
         Assert.Contains("Google Play Games leaderboard", Log);
 
         Environment.SetEnvironmentVariable("FB_USER", "100:Ana");
         Run("press DynamicOptions FacebookLogin", "wait 0.5");
-        Assert.True(FB.IsLoggedIn && !Shown("OptionsButtons"));
+        Assert.True(FB.IsLoggedIn && !Active("OptionsButtons"));
         Run("press DynamicOptions ToggleDynamicOptions", "wait 0.5");
-        Assert.True(Shown("FacebookLogoutButton") && !Shown("FacebookLoginButton"));
+        Assert.True(Active("FacebookLogoutButton") && !Active("FacebookLoginButton"));
         Run("press DynamicOptions FacebookLogin", "wait 0.5");
         Assert.False(FB.IsLoggedIn);
 
         Run("press DynamicOptions ShowAboutScreen");
-        Assert.True(Shown("AboutWindow"));
+        Assert.True(Active("AboutWindow"));
     }
 
     // Start restores saved "off" toggles (or saves "on" on a first launch); a toggle flips pref and state.
@@ -78,7 +76,7 @@ public class MenuTests : SceneTest
         Assert.Contains("Open URL: http://studio.example/EULA/bargame/terms-pt.html", Log);
 
         Run("press AboutScreen Back");
-        Assert.False(Shown("AboutWindow"));
+        Assert.False(Active("AboutWindow"));
         Assert.True(StartScreen.Instance.EnableDrag);
     }
 
@@ -105,13 +103,13 @@ public class MenuTests : SceneTest
         StartMatch();
         Serve(-3f);
         Run("wait 4");
-        Assert.True(Shown("GameOverWindow") && Shown("RateWindow") && Shown("RateBackground"));
+        Assert.True(Active("GameOverWindow") && Active("RateWindow") && Active("RateBackground"));
 
         Run("press RateGamePopup DoRateLater", "wait 0.3");
         Assert.Equal(0, PlayerPrefs.GetInt(Constants.SCORE_TO_RATE_KEY));
-        Assert.False(Shown("RateWindow") || Shown("RateBackground"));
+        Assert.False(Active("RateWindow") || Active("RateBackground"));
         Run("press RateGamePopup Show", "wait 0.3");
-        Assert.False(Shown("RateWindow"));
+        Assert.False(Active("RateWindow"));
     }
 
     [Fact]
@@ -122,9 +120,9 @@ public class MenuTests : SceneTest
         Run("wait 0.1", "press RateGamePopup Show", "wait 0.3", "press RateGamePopup DoRate", "wait 0.3");
         Assert.Equal("rated", PlayerPrefs.GetString(Constants.HAS_RATED_GAME_KEY));
         Assert.Contains("Open URL: https://play.google.com/store/apps/details?id=com.EldeRa.MasterBar", Log);
-        Assert.False(Shown("RateWindow"));
+        Assert.False(Active("RateWindow"));
         Run("press RateGamePopup Show", "wait 0.3");
-        Assert.False(Shown("RateWindow"));
+        Assert.False(Active("RateWindow"));
     }
 
     [Theory]
@@ -135,11 +133,11 @@ public class MenuTests : SceneTest
         PlayerPrefs.SetInt(Constants.SCORE_TO_RATE_KEY, points);
         StartScene();
         Run("wait 0.1", "press RateGamePopup Show", "wait 0.3");
-        Assert.Equal(shown, Shown("RateWindow"));
+        Assert.Equal(shown, Active("RateWindow"));
         if (shown)
         {
             Run("press RateGamePopup Close", "wait 0.3");
-            Assert.False(Shown("RateWindow"));
+            Assert.False(Active("RateWindow"));
         }
     }
 
@@ -150,9 +148,9 @@ public class MenuTests : SceneTest
         Run("wait 0.1", "press ExitPopup Show", "wait 0.4");
         Assert.Equal(0f, GameObject.Find("ExitWindow").transform.position.y, 2);
         Run("press ExitPopup ContinueGame");
-        Assert.True(!Shown("ExitBackground") && Shown("ExitWindow"));
+        Assert.True(!Active("ExitBackground") && Active("ExitWindow"));
         Run("wait 0.4");
-        Assert.False(Shown("ExitWindow"));
+        Assert.False(Active("ExitWindow"));
 
         Run("press ExitPopup Show", "press ExitPopup ExitGame");
         Assert.True(EngineHost.QuitRequested);

@@ -52,6 +52,8 @@ public abstract class SceneTest : IDisposable
         return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
     }
 
+    protected static bool Active(string name) { return GameObject.Find(name) != null; }
+
     protected static int Coins { get { return int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString("ENCRYPTED_COINS"))); } }
 
     protected static int Best { get { return int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString("ENCRYPTED_SCORE"))); } }
