@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using ProjectCoffee;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,25 +55,33 @@ public class EffectsTests : SceneTest
         Assert.Null(GameObject.Find("Effect"));
     }
 
-    [Fact]
-    public void PushServiceStartsWithoutLaunchNotification()
+    [Theory]
+    [InlineData(null, "No launch notification")]
+    [InlineData("gift", "Launch notification = gift")]
+    public void PushServiceReportsItsLaunchNotification(string launch, string message)
     {
-        StartScene();
-        Run("wait 0.1");
+        Environment.SetEnvironmentVariable("PUSH_LAUNCH_NOTIFICATION", launch);
+        try
+        {
+            StartScene();
+            Run("wait 0.1");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PUSH_LAUNCH_NOTIFICATION", null);
+        }
         int initialized = Log.IndexOf("Pushwoosh: initialized");
         Assert.True(initialized >= 0);
-        Assert.True(Log.IndexOf("No launch notification") > initialized);
+        Assert.True(Log.IndexOf(message) > initialized);
     }
 
     [Theory]
-    [InlineData("OnFailedToRegisteredForPushNotifications", "Error ocurred while registering to push notifications: \nno network")]
-    [InlineData("OnPushNotificationsReceived", "Received push notificaiton: \nno network")]
-    public void PushEventsAreLogged(string pushEvent, string message)
+    [InlineData("onFailedToRegisteredForPushNotifications", "Error ocurred while registering to push notifications: \noffline")]
+    [InlineData("onPushNotificationsReceived", "Received push notificaiton: \noffline")]
+    public void PushMessagesAreLogged(string method, string message)
     {
         StartScene();
-        Run("wait 0.1");
-        var raise = (Action<string>)typeof(Pushwoosh).GetField(pushEvent, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Pushwoosh.Instance);
-        raise("no network");
+        Run("wait 0.1", "press Pushwoosh " + method + " offline");
         Assert.Contains(message, Log);
     }
 }

@@ -157,6 +157,7 @@ public class StoreTests : MatchScene
         Assert.Equal(bought, Item("c3").isPurchased);
         Assert.Equal(bought ? coins - 20 : coins, Coins);
         Assert.Equal(Coins.ToString(), Text("StoreCoins"));
+        Assert.Equal(Coins.ToString(), Text("CoinsText"));
         Assert.Equal(!bought, Log.Contains("Sound: 0024_ui_selection_20"));
     }
 

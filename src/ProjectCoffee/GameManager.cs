@@ -179,6 +179,7 @@ namespace ProjectCoffee
         public void SubCoins(int coins)
         {
             AddCoins(-coins);
+            SetCoinsText();
         }
 
         public void SetCoinsText()

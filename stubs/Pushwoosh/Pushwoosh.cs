@@ -1,6 +1,7 @@
 // Stand-in for the Pushwoosh push-notification plug-in (Pushwoosh, PushNotificationsAndroid): no
-// notification service; it keeps tags and scheduled local notifications and prints them, and
-// the app is never launched from a notification.
+// notification service; it keeps tags and scheduled local notifications and prints them. Pushes
+// and registration results arrive as messages to its "Pushwoosh" object, and the notification
+// that launched the app is the setting PUSH_LAUNCH_NOTIFICATION.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -42,8 +43,14 @@ public abstract class Pushwoosh : MonoBehaviour
         Debug.Log("Pushwoosh: tag " + tagName + " = " + tagValue);
     }
 
-    /// <summary>Null: the app was not launched from a notification.</summary>
-    public string GetLaunchNotification() => null;
+    /// <summary>The payload of PUSH_LAUNCH_NOTIFICATION; null when the app was not launched from a notification.</summary>
+    public string GetLaunchNotification() => Environment.GetEnvironmentVariable("PUSH_LAUNCH_NOTIFICATION");
+
+    public void onRegisteredForPushNotifications(string token) => OnRegisteredForPushNotifications?.Invoke(token);
+
+    public void onFailedToRegisteredForPushNotifications(string error) => OnFailedToRegisteredForPushNotifications?.Invoke(error);
+
+    public void onPushNotificationsReceived(string payload) => OnPushNotificationsReceived?.Invoke(payload);
 
     protected void RaiseInitialized()
     {
