@@ -157,6 +157,7 @@ public static class GameScene
         var canvas = Obj("Canvas");
         var touch = Obj("touch");
         touch.tag = "touch";
+        touch.layer = 8;
         Add<BoxCollider>(touch, "size", new Vector3(7, 10, 1));
         var spawn = Obj("CoffeeSpawn", null, 0, -3.5f);
         var target = Obj("TargetCoffee", null, 0, 1);

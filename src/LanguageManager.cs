@@ -46,13 +46,19 @@ public class LanguageManager : MonoBehaviour
         else if (m_instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
 
         IsReady = false;
-        // Any handlers added before this point are replaced by the default logging handlers.
+        // The default logging handlers come first; handlers that a caller added before this
+        // point (LoadLanguage wakes a new instance at once) are kept after them.
+        var completed = _loadCompleted - LoadCompleted;
+        var failed = _loadFailed - LoadFailed;
         ResetListeners();
+        _loadCompleted += completed;
+        _loadFailed += failed;
     }
 
     /// <summary>

@@ -59,6 +59,12 @@ public class MultiLanguageText : MonoBehaviour
         StartCoroutine(CheckLanguage());
     }
 
+    void OnDisable()
+    {
+        // Disabling the object stops its coroutines, so the next OnEnable checks again.
+        _checking = false;
+    }
+
     IEnumerator CheckLanguage()
     {
         _checking = true;

@@ -74,6 +74,7 @@ public class NetworkConnection
         {
             var node = JSON.Parse(result.Text);
 
+            friendsNames = string.Empty;
             for (int i = 0; i < node["data"].Count; i++)
             {
                 friendsNames = friendsNames + (string)node["data"][i]["id"] + ",";
@@ -124,7 +125,7 @@ public class NetworkConnection
         {
             Debug.Log("MASTER BAR: Success on get friends!" + Json.ToString());
 
-            if (int.Parse((string)Json["result"]["data"][0]["points"]) < int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString(ENCRYPTED_SCORE))))
+            if (Json["result"]["data"].Count == 0 || int.Parse((string)Json["result"]["data"][0]["points"]) < int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString(ENCRYPTED_SCORE))))
             {
                 Ranking.Instance.MasterBar();
             }
@@ -134,7 +135,7 @@ public class NetworkConnection
                 {
                     if (int.Parse((string)Json["result"]["data"][i]["points"]) >= int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString(ENCRYPTED_SCORE))))
                     {
-                        Friend friend = new Friend(Json["result"]["data"][i]["name"].ToString(), int.Parse((string)Json["result"]["data"][i]["points"]), Json["result"]["data"][i]["fbid"].ToString());
+                        Friend friend = new Friend((string)Json["result"]["data"][i]["name"], int.Parse((string)Json["result"]["data"][i]["points"]), (string)Json["result"]["data"][i]["fbid"]);
                         Ranking.Instance.AddFriendOnRanking(friend);
                     }
                 }

@@ -40,7 +40,7 @@ public class Ranking : SingletonMonoBehaviour<Ranking>
     {
         string fbId;
 
-        if (friendList.Count > 0 && int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString(ENCRYPTED_SCORE))) > friendList[friendList.Count - 1].Score)
+        while (friendList.Count > 0 && int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString(ENCRYPTED_SCORE))) > friendList[friendList.Count - 1].Score)
         {
             fbId = friendList[friendList.Count - 1].FbId.Replace("\"", string.Empty);
 

@@ -41,6 +41,40 @@ public class LanguageTests : SceneTest
         Assert.Equal(label, Text("SwipeToPlay"));
     }
 
+    // A handler added before the manager exists runs after the load; a second manager, as a scene
+    // holding one brings, is dropped and leaves the language ready.
+    [Fact]
+    public void EarlyHandlerRunsAndACopyOfTheManagerKeepsTheLanguageReady()
+    {
+        bool loaded = false;
+        LanguageManager.OnLoadCompleted += () => loaded = true;
+        StartScene();
+        Assert.True(loaded);
+
+        var copy = new GameObject("LanguageManager").AddComponent<LanguageManager>();
+        Assert.True(copy == null);
+        Assert.True(LanguageManager.IsReady);
+    }
+
+    // A label hidden while the language loads is filled when it shows again.
+    [Fact]
+    public void LabelHiddenWhileTheLanguageLoadsIsFilledWhenShown()
+    {
+        PlayerPrefs.SetString(Constants.SAVED_LANGUAGE_KEY, "English");
+        new GameObject("LanguageManager").AddComponent<LanguageManager>();
+        var label = new GameObject("Label");
+        label.SetActive(false);
+        EngineHost.SetField(label.AddComponent<MultiLanguageText>(), "_firstParent", "StartScreen");
+        EngineHost.SetField(label.GetComponent<MultiLanguageText>(), "_node", "SwipeToPlay");
+        label.SetActive(true);
+        LanguageManager.LoadLanguage();
+        EngineHost.RunFrame();
+
+        label.SetActive(false);
+        label.SetActive(true);
+        Assert.Equal("Swipe up to play", label.GetComponent<UnityEngine.UI.Text>().text);
+    }
+
     [Theory]
     [InlineData("Start Screen", null, "Swipe To Play", "Swipe up to play")]
     [InlineData("Options", "Facebook", "Logout", "Logout")]

@@ -29,6 +29,7 @@ public class RankingTests : SceneTest
         var server = StartServer();
         Login("100:Ana");
         Assert.Contains("users/login game_id=1 fbid=100 name=Ana email=100@example.com language=", Log);
+        Assert.Equal("You are the Master Bar!", Text("RankingName"));
         StartMatch();
         Serve(TargetY);
         Run("wait 5");
@@ -36,7 +37,7 @@ public class RankingTests : SceneTest
         Assert.True(ana > 0);
 
         Login("200:Bob", "100:Ana");
-        Assert.Contains("Ana", Text("RankingName"));
+        Assert.Equal("Ana", Text("RankingName"));
         Assert.Equal(ana.ToString(), Text("RankingScore"));
         StartMatch();
         for (int i = 0; i < 5 && Best <= ana; i++)
@@ -62,7 +63,7 @@ public class RankingTests : SceneTest
         SendScore("100:Ana", 5);
         SendScore("300:Carl", 9);
         Login("200:Bob", "100:Ana,300:Carl", best);
-        Assert.Contains(name, Text("RankingName"));
+        Assert.Equal(name, Text("RankingName"));
         Assert.Equal(score, GameObject.Find("RankingScore") == null ? null : Text("RankingScore"));
         server.Stop();
     }

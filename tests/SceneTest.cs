@@ -56,6 +56,14 @@ public abstract class SceneTest : IDisposable
 
     protected static int Coins { get { return int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString("ENCRYPTED_COINS"))); } }
 
+    // A time kept as the game keeps it, in six int preferences ("yearNextGift", "monthNextGift", ...).
+    protected static void SetTime(string name, DateTime time)
+    {
+        var keys = new[] { "year", "month", "days", "hour", "minutes", "seconds" };
+        var parts = new[] { time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second };
+        for (int i = 0; i < keys.Length; i++) PlayerPrefs.SetInt(keys[i] + name, parts[i]);
+    }
+
     protected static int Best { get { return int.Parse(EncryptionClient.DecryptString(PlayerPrefs.GetString("ENCRYPTED_SCORE"))); } }
 
     // Swipes the waiting drink so that it stops at the given height of the bar.

@@ -182,13 +182,7 @@ public class ScreensTests : MatchScene
     public void EarnCoinsButtonFirstTimeThenAfterTwoMinutes(bool earnedBefore, int minutesAgo, bool shown)
     {
         if (earnedBefore) PlayerPrefs.SetInt("FirstEarnCoins", 1);
-        var past = DateTime.Now.AddMinutes(-minutesAgo);
-        PlayerPrefs.SetInt("yearEarnCoins", past.Year);
-        PlayerPrefs.SetInt("monthEarnCoins", past.Month);
-        PlayerPrefs.SetInt("daysEarnCoins", past.Day);
-        PlayerPrefs.SetInt("hourEarnCoins", past.Hour);
-        PlayerPrefs.SetInt("minutesEarnCoins", past.Minute);
-        PlayerPrefs.SetInt("secondsEarnCoins", past.Second);
+        SetTime("EarnCoins", DateTime.Now.AddMinutes(-minutesAgo));
         StartScene();
         StartMatch();
         Miss();

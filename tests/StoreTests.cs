@@ -29,6 +29,26 @@ public class StoreTests : MatchScene
         Assert.True(AdMobAndroid.BannerShown);
     }
 
+    // A countdown that ran out on game over runs again after the next claim.
+    [Fact]
+    public void GiftCountdownRunsAgainAfterTheNextClaim()
+    {
+        PlayerPrefs.SetInt("giftCounter", 1);
+        SetTime("NextGift", System.DateTime.Now.AddMinutes(1));
+        StartScene();
+        StartMatch();
+        Miss();
+        Assert.False(Active("GiftButton"));
+        SetTime("NextGift", System.DateTime.Now.AddSeconds(-1));
+        Run("wait 0.1");
+        Assert.True(Active("GiftButton"));
+
+        Run("press GiftScreen ShowScreen", "wait 0.5", "press GiftScreen GetGift", "wait 5");
+        var clock = Text("GiftClock");
+        Run("wait 2");
+        Assert.NotEqual(clock, Text("GiftClock"));
+    }
+
     [Theory]
     [InlineData(0, 1, 10)]
     [InlineData(1, 3, 10)]

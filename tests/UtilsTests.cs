@@ -65,7 +65,9 @@ public class UtilsTests : SceneTest
     [Fact]
     public void ShuffleKeepsTheElements()
     {
-        var shuffled = Utils.ShuffleList(Enumerable.Range(1, 20).ToList());
+        var list = Enumerable.Range(1, 20).ToList();
+        var shuffled = Utils.ShuffleList(list);
+        Assert.Equal(Enumerable.Range(1, 20), list);
         Assert.NotEqual(Enumerable.Range(1, 20), shuffled);
         Assert.Equal(Enumerable.Range(1, 20), shuffled.OrderBy(i => i));
     }

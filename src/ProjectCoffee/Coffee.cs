@@ -12,6 +12,7 @@ public class Coffee : MonoBehaviour {
 	private Vector3 _startPosition;
 	private Vector3 _initialObjectPosition;
 	private bool _launched;
+	private bool _touchBegan;
 	[SerializeField] private SpriteRenderer _spriteRenderer;
 
 	[SerializeField] private string _soundBreakGlass;
@@ -39,10 +40,10 @@ public class Coffee : MonoBehaviour {
 					Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 					RaycastHit hit;
 
-					// The layer mask goes in the maxDistance slot of this overload, so it limits
-					// ray length rather than filtering layers; the "touch" tag check does the
-					// filtering.
-					if(Physics.Raycast(ray, out hit, _layerTouch) && hit.collider.tag == "touch"){
+					// The layer mask keeps the ray to the touch layer, and the "touch" tag check
+					// picks the touch area; a swipe counts only when it began there.
+					_touchBegan = Physics.Raycast(ray, out hit, Mathf.Infinity, _layerTouch) && hit.collider.tag == "touch";
+					if(_touchBegan){
 						_initialTime = Time.time;
 						_startPosition = hit.point;
 						Debug.Log ("Inicio ");
@@ -54,7 +55,7 @@ public class Coffee : MonoBehaviour {
 					Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 					RaycastHit hit;
 
-					if(Physics.Raycast(ray, out hit, _layerTouch) && hit.collider.tag == "touch"){
+					if(_touchBegan && Physics.Raycast(ray, out hit, Mathf.Infinity, _layerTouch) && hit.collider.tag == "touch"){
 						Vector3 endPosition = hit.point;
 
 						// Only an upward swipe longer than _securityDistance launches, and

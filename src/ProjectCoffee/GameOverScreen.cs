@@ -265,6 +265,7 @@ namespace ProjectCoffee
                 }
                 _buttonGift.SetActive(true);
                 _parentGift.SetActive(false);
+                _clockRunning = false;
             }
         }
 

@@ -49,7 +49,7 @@ namespace ProjectCoffee
             Pushwoosh.Instance.OnInitialized += OnPushwooshInitialized;
 
             // The cast gives null on platforms whose Pushwoosh instance is not
-            // PushNotificationsAndroid, and SetNextTimeGift then dereferences it.
+            // PushNotificationsAndroid, and SetNextTimeGift then schedules no reminder.
             androidPushManager = Pushwoosh.Instance as PushNotificationsAndroid;
         }
 
@@ -66,8 +66,8 @@ namespace ProjectCoffee
 
         public void ShowScreen()
         {
-            // The banner is removed while this screen is open and recreated in DisableScreen
-            // unless IAP was bought.
+            // The banner is removed while this screen is open and recreated when it closes
+            // (DisableScreen or Close) unless IAP was bought.
             AdMobAndroid.destroyBanner();
             _cashierText.text = string.Empty;
             AudioController.Play("app_game_interactive_alert_tone_020");
@@ -210,6 +210,10 @@ namespace ProjectCoffee
         public void Close()
         {
             AudioController.Play("0024_ui_feedback_13");
+            if (PlayerPrefs.GetInt("hasIAP") != 1)
+            {
+                AdMobAndroid.createBanner("YOUR_ADMOB_BANNER_UNIT_ID", AdMobAndroidAd.smartBanner, AdMobAdPlacement.TopCenter);
+            }
             _screen.transform.DOMoveY(-1000, 0.3f).OnComplete(() => { _screen.SetActive(false); });
         }
 
@@ -242,6 +246,10 @@ namespace ProjectCoffee
             PlayerPrefs.SetInt("secondsNextGift", nextTime.Second);
 
             System.TimeSpan deltaTime = System.DateTime.Now.Subtract(nextTime);
+            if (androidPushManager == null)
+            {
+                return;
+            }
             androidPushManager.ClearLocalNotifications();
             // Subtracting now minus nextTime gives a negative span, so it is negated to a positive
             // delay.

@@ -71,6 +71,7 @@ namespace ProjectCoffee
         public static List<T> ShuffleList<T> (List<T> list)
         {
             List<T> ret = new List<T>();
+            list = new List<T>(list);
 
             for (int i = list.Count - 1; i > -1; --i) {
                 int index = UnityEngine.Random.Range(0, list.Count);

@@ -166,6 +166,7 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
 
         public string tag = "Untagged";
+        public int layer;
         public Transform transform { get; private set; }
 
         public GameObject(string name)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics and camera (UnityEngine): 2D bodies with linear drag,
 // box colliders whose overlaps raise trigger messages (EngineHost.StepPhysics), raycasts against
-// 3D boxes, and an orthographic camera that turns screen points into rays.
+// 3D boxes on the masked layers, and an orthographic camera that turns screen points into rays.
 using System.Linq;
 
 namespace UnityEngine
@@ -43,10 +43,11 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        // Only boxes on a layer of the mask are hit.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit { distance = float.MaxValue };
-            foreach (var box in Object.FindObjectsOfType<BoxCollider>().Where(b => b.enabled))
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>().Where(b => b.enabled && ((1 << b.gameObject.layer) & layerMask) != 0))
             {
                 Vector3 min = box.transform.position + box.center - box.size / 2, max = min + box.size;
                 float near = 0f, far = maxDistance;

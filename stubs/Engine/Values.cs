@@ -63,6 +63,11 @@ namespace UnityEngine
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
+    public static class Mathf
+    {
+        public const float Infinity = float.PositiveInfinity;
+    }
+
     public struct LayerMask
     {
         public int value;
