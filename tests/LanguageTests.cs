@@ -64,8 +64,9 @@ public class LanguageTests : SceneTest
         new GameObject("LanguageManager").AddComponent<LanguageManager>();
         var label = new GameObject("Label");
         label.SetActive(false);
-        EngineHost.SetField(label.AddComponent<MultiLanguageText>(), "_firstParent", "StartScreen");
-        EngineHost.SetField(label.GetComponent<MultiLanguageText>(), "_node", "SwipeToPlay");
+        var text = label.AddComponent<MultiLanguageText>();
+        EngineHost.SetField(text, "_firstParent", "StartScreen");
+        EngineHost.SetField(text, "_node", "SwipeToPlay");
         label.SetActive(true);
         LanguageManager.LoadLanguage();
         EngineHost.RunFrame();
