@@ -32,7 +32,7 @@ public class Coffee : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (SingletonMonoBehaviour<GameManager>.Instance.EnablePlay) {
+		if (GameManager.Instance.EnablePlay) {
 			if(Input.touchCount > 0){
 				Touch touch = Input.GetTouch (0);
 
@@ -62,8 +62,8 @@ public class Coffee : MonoBehaviour {
 						// EnablePlay is cleared so one swipe fires once.
 						if (endPosition.y > _startPosition.y + _securityDistance) {
 							AudioController.Play ("cup_or_mug_slide_on_table");
-							SingletonMonoBehaviour<GameManager>.Instance.BarmanLaunch ();
-							SingletonMonoBehaviour<GameManager>.Instance.EnablePlay = false;
+							GameManager.Instance.BarmanLaunch ();
+							GameManager.Instance.EnablePlay = false;
 							float endTime = Time.time;
 							float distanceY = endPosition.y - _startPosition.y;
 							float time = (endTime - _initialTime);
@@ -86,22 +86,22 @@ public class Coffee : MonoBehaviour {
 				// Treats any upward speed under 0.05 as stopped, including the instant after
 				// launch before the impulse is applied.
 				if(rigidbody2D.velocity.y < 0.05f){
-					if(SingletonMonoBehaviour<GameManager>.Instance.TargetHit){
+					if(GameManager.Instance.TargetHit){
 						_launched = true;
-						SingletonMonoBehaviour<HandsManager>.Instance.ShowTakeHand(gameObject);
+						HandsManager.Instance.ShowTakeHand(gameObject);
 					}
 					else{
-						SingletonMonoBehaviour<GameManager>.Instance.EnablePlay = false;
-						SingletonMonoBehaviour<GameManager>.Instance.SetCoffeeRecord();
+						GameManager.Instance.EnablePlay = false;
+						GameManager.Instance.SetCoffeeRecord();
 
 						// A cup still at its start height is not handled as a miss, so nothing
 						// happens before it moves.
 						if(gameObject.transform.position.y != _initialObjectPosition.y){
 							_launched = true;
-							if (transform.position.y > SingletonMonoBehaviour<GameManager>.Instance.Target.transform.position.y + 0.25f) {
+							if (transform.position.y > GameManager.Instance.Target.transform.position.y + 0.25f) {
 								gameObject.GetComponent<SpriteRenderer> ().sortingOrder = 0;
 							}
-							SingletonMonoBehaviour<HandsManager>.Instance.ShowHitTable(gameObject);
+							HandsManager.Instance.ShowHitTable(gameObject);
 						}
 					}
 				}
@@ -117,7 +117,7 @@ public class Coffee : MonoBehaviour {
 		float velocityY = distance / time / _velocityDivision;
 		rigidbody2D.AddForce (new Vector2 (0, velocityY), ForceMode2D.Impulse);
 
-		SingletonMonoBehaviour<GameManager>.Instance.EFXLaunch (transform);
+		GameManager.Instance.EFXLaunch (transform);
 
 	}
 

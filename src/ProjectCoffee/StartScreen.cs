@@ -88,11 +88,11 @@ namespace ProjectCoffee
 			EnableDrag = true;
 			AdMobAndroid.destroyBanner();
 			AudioController.Play("app_game_interactive_alert_tone_020");
-			SingletonMonoBehaviour<GameManager>.Instance.ResetCoffee();
+			GameManager.Instance.ResetCoffee();
 			gameObject.SetActive(true);
 			transform.DOMove(_centerAnchor.position, 0.5f);
-			SingletonMonoBehaviour<VideoOfferScreen>.Instance.HideScreen();
-			SingletonMonoBehaviour<GameOverScreen>.Instance.GoToMenu();
+			VideoOfferScreen.Instance.HideScreen();
+			GameOverScreen.Instance.GoToMenu();
 		}
 
 		public void HideStartScreen()
@@ -102,7 +102,7 @@ namespace ProjectCoffee
 
 		public void DisableStartScreen()
 		{	
-			SingletonMonoBehaviour<GameManager>.Instance.StartGame();
+			GameManager.Instance.StartGame();
 			gameObject.SetActive(false);
 		}
 
