@@ -79,7 +79,7 @@ public class StoreItem : MonoBehaviour {
         _hardCurrencyButton.SetActive(true);
         _softCurrencyButton.SetActive(false);
 
-        Text buttonText = _hardCurrencyButton.transform.transform.GetComponentInChildren<Text>();
+        Text buttonText = _hardCurrencyButton.transform.GetComponentInChildren<Text>();
         buttonText.text = price;
 
         if (PlayerPrefs.HasKey(id))

@@ -53,8 +53,6 @@ public class WebRequest
             string data = Encoding.GetEncoding("iso-8859-1").GetString(request.bytes);
 
             actionCallback(WWW.UnEscapeURL(data));
-
-            var responseText = request.text;
         }
     }
 

@@ -38,11 +38,11 @@ namespace ProjectCoffee
 			foreach (GameObject barman	in _listBarman) 
 			{
 				deleteBarman = true;
-				GameObject tBarmanGO = Instantiate(barman, _initialPosition.position, _initialPosition.rotation) as GameObject;
+				Instantiate(barman, _initialPosition.position, _initialPosition.rotation);
 			}
 			if (!deleteBarman)
 			{
-				GameObject tBarmanGO = Instantiate(_listBarman[0], _initialPosition.position, _initialPosition.rotation) as GameObject;
+				Instantiate(_listBarman[0], _initialPosition.position, _initialPosition.rotation);
 			}
 		}
 	}

@@ -100,8 +100,7 @@ namespace ProjectCoffee
 
             // Throws ArgumentOutOfRangeException if the keys were never written, because year,
             // month and day then read as 0.
-            var result = new System.DateTime(year, month, day, hour, minutes, seconds);
-            return result;
+            return new System.DateTime(year, month, day, hour, minutes, seconds);
         }
 
         /// <summary>
@@ -204,8 +203,7 @@ namespace ProjectCoffee
 
             if (newSku != "null")
             {
-                int bartenderCost = 0;
-                bartenderCost = GameManager.Instance.GetBartenderCoinsValue(newSku);
+                int bartenderCost = GameManager.Instance.GetBartenderCoinsValue(newSku);
 
                 
                 // int.Parse throws if the decrypted coin string is not a number.
@@ -425,8 +423,7 @@ namespace ProjectCoffee
             int minutes = PlayerPrefs.GetInt("minutesGift");
             int seconds = PlayerPrefs.GetInt("secondsGift");
 
-            var result = new System.DateTime(year, month, day, hour, minutes, seconds);
-            return result;
+            return new System.DateTime(year, month, day, hour, minutes, seconds);
         }
 
         /// <summary>
@@ -444,8 +441,7 @@ namespace ProjectCoffee
             int minutes = PlayerPrefs.GetInt("minutesNextGift", 0);
             int seconds = PlayerPrefs.GetInt("secondsNextGift", 0);
 
-            var result = new System.DateTime(year, month, day, hour, minutes, seconds);
-            return result;
+            return new System.DateTime(year, month, day, hour, minutes, seconds);
         }
 
         private int GetDeltaGiftHours()

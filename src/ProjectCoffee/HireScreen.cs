@@ -49,8 +49,7 @@ namespace ProjectCoffee
 
 		private void SelectBartender(){
 			_imageBartender.color = _disableColor;
-			int bartenderValue = 0;
-			bartenderValue = GameManager.Instance.GetBartenderCoinsValue(_nextSku);
+			int bartenderValue = GameManager.Instance.GetBartenderCoinsValue(_nextSku);
 
 			foreach (GameObject bartender in GameManager.Instance.BarmanList) {
 				Barman barman = bartender.GetComponent<Barman> ();
@@ -76,13 +75,10 @@ namespace ProjectCoffee
 			AudioController.Play ("app_game_interactive_alert_tone_024");
 			_imageBartender.color = Color.white;
 
-			int barmanPrice;
-			string _barmanSKU = string.Empty;
+			int barmanPrice = GameManager.Instance.GetBartenderCoinsValue (_selectedBartender.Sku);
+			string barmanSku = _selectedBartender.Sku;
 
-			barmanPrice = GameManager.Instance.GetBartenderCoinsValue (_selectedBartender.Sku);
-			_barmanSKU = _selectedBartender.Sku;
-
-			switch(_barmanSKU){
+			switch(barmanSku){
 			case "c4":
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_C4", 100, (bool success) => {});
 				break;
@@ -94,13 +90,13 @@ namespace ProjectCoffee
 				break;
 			}
 
-			UnityAnalytics.CustomEvent("[gameplay] Bartender selected: " + _barmanSKU, new Dictionary<string, object> ());
+			UnityAnalytics.CustomEvent("[gameplay] Bartender selected: " + barmanSku, new Dictionary<string, object> ());
 
 			int currentCoins = int.Parse(EncryptionClient.DecryptString (PlayerPrefs.GetString (ENCRYPTED_COINS)));
 			var pitty = currentCoins - barmanPrice;
 			PlayerPrefs.SetString (ENCRYPTED_COINS, EncryptionClient.EncryptData(pitty.ToString()));
 			GameManager.Instance.SetCoinsText ();
-			PlayerPrefs.SetString (_barmanSKU, "hired");
+			PlayerPrefs.SetString (barmanSku, "hired");
 			_buttonHire.SetActive (false);
 			_buttonPlay.SetActive (true);
 			GameOverScreen.Instance.coinsValue.text = string.Empty + EncryptionClient.DecryptString (PlayerPrefs.GetString (ENCRYPTED_COINS));
@@ -108,10 +104,7 @@ namespace ProjectCoffee
 		}
 
 		public void PlayGame(){
-			string _barmanSKU = string.Empty;
-
-			_barmanSKU = _selectedBartender.Sku;
-			GameManager.Instance.SKUBarman = _barmanSKU;
+			GameManager.Instance.SKUBarman = _selectedBartender.Sku;
 			_screen.transform.DOMoveY(-2000f, 0.5f).OnComplete(DisableScreen);
 			GameManager.Instance.StartGame ();
 		}

@@ -191,8 +191,7 @@ namespace ProjectCoffee
 
         public static string SerializeClass<T>(T obj, bool encrypt = false)
         {
-            Type[] array = new Type[0];
-            XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType(), array);
+            XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
             StringWriter stringWriter = new StringWriter();
             xmlSerializer.Serialize(stringWriter, obj);
 
@@ -213,8 +212,7 @@ namespace ProjectCoffee
             {
                 xmlText = Decrypt(xmlText);
             }
-            Type[] array = new Type[0];
-            XmlSerializer xmlSerializer = new XmlSerializer(typeof(T), array);
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
             StringReader stringReader = new StringReader(xmlText);
             XmlReaderSettings readerSettings = new XmlReaderSettings();
             readerSettings.XmlResolver = null;
