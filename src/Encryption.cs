@@ -14,13 +14,13 @@ public static class Encryption
 
         message += lineSeparator;
 
-        var saltValueBytes = Encoding.UTF8.GetBytes(passPhrase);
+        var keyBytes = Encoding.UTF8.GetBytes(passPhrase);
         var initVectorBytes = Encoding.UTF8.GetBytes(saltValue);
 
         string outStr = null;
         RijndaelManaged aesAlg = new RijndaelManaged();
 
-        aesAlg.Key = saltValueBytes;
+        aesAlg.Key = keyBytes;
         aesAlg.BlockSize = 256;
         aesAlg.IV = initVectorBytes;
         aesAlg.Mode = CipherMode.CBC;
@@ -28,7 +28,7 @@ public static class Encryption
         try
         {
             MemoryStream msEncrypt = new MemoryStream();
-            using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, aesAlg.CreateEncryptor(saltValueBytes, initVectorBytes), CryptoStreamMode.Write))
+            using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, aesAlg.CreateEncryptor(keyBytes, initVectorBytes), CryptoStreamMode.Write))
             {
                 using (StreamWriter swEncrypt = new StreamWriter(csEncrypt))
                 {

@@ -34,13 +34,13 @@ namespace ProjectCoffee
 		/// </summary>
 		public void SetBarman()
 		{
-			bool deleteBarman = false;
+			bool barmanCreated = false;
 			foreach (GameObject barman	in _listBarman) 
 			{
-				deleteBarman = true;
+				barmanCreated = true;
 				Instantiate(barman, _initialPosition.position, _initialPosition.rotation);
 			}
-			if (!deleteBarman)
+			if (!barmanCreated)
 			{
 				Instantiate(_listBarman[0], _initialPosition.position, _initialPosition.rotation);
 			}

@@ -27,13 +27,13 @@ namespace ProjectCoffee
 			_spriteHand.sprite = _listHand[handIndex].HandOpened;
 			_handID = _listHand [handIndex].HandID;
 
-			Vector3 _initialPositionHand = coffee.transform.position;
-			_initialPositionHand.x -= 5f;
-			_initialPositionHand.y -= 0.35f;
-			_hand.transform.position = _initialPositionHand;
+			Vector3 initialPositionHand = coffee.transform.position;
+			initialPositionHand.x -= 5f;
+			initialPositionHand.y -= 0.35f;
+			_hand.transform.position = initialPositionHand;
 
-			Vector3 _pickPosition = coffee.transform.position;
-			_pickPosition.y -= 0.35f;
+			Vector3 pickPosition = coffee.transform.position;
+			pickPosition.y -= 0.35f;
 			scaleOriginal = coffee.transform.localScale;
 			if(GameManager.Instance.TargetHitPerfect){
 				coffee.transform.DOScale(scaleOriginal * 2, 0.15f).OnComplete(()=>{
@@ -44,7 +44,7 @@ namespace ProjectCoffee
 				Destroy(particlePerfect, 2f);
 			}
 
-			_hand.transform.DOMove(_pickPosition, 0.6f).OnComplete(()=>{
+			_hand.transform.DOMove(pickPosition, 0.6f).OnComplete(()=>{
 				HideHand(coffee);
 			});
 		}

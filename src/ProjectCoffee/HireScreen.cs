@@ -93,8 +93,8 @@ namespace ProjectCoffee
 			UnityAnalytics.CustomEvent("[gameplay] Bartender selected: " + barmanSku, new Dictionary<string, object> ());
 
 			int currentCoins = int.Parse(EncryptionClient.DecryptString (PlayerPrefs.GetString (ENCRYPTED_COINS)));
-			var pitty = currentCoins - barmanPrice;
-			PlayerPrefs.SetString (ENCRYPTED_COINS, EncryptionClient.EncryptData(pitty.ToString()));
+			var coinsLeft = currentCoins - barmanPrice;
+			PlayerPrefs.SetString (ENCRYPTED_COINS, EncryptionClient.EncryptData(coinsLeft.ToString()));
 			GameManager.Instance.SetCoinsText ();
 			PlayerPrefs.SetString (barmanSku, "hired");
 			_buttonHire.SetActive (false);

@@ -22,9 +22,9 @@ namespace ProjectCoffee
 		}
 
 		public void ChangePosition(){
-			Vector3 _position = transform.position;
-			_position.y = 0 + Random.Range (-1f, 3f);
-			transform.position = _position;
+			Vector3 position = transform.position;
+			position.y = 0 + Random.Range (-1f, 3f);
+			transform.position = position;
 		}
 	}
 }
