@@ -84,7 +84,6 @@ namespace ProjectCoffee
 
 		private void DisableScreen(){
 			_screenObject.SetActive (false);
-			_screenObject.SetActive (false);
 		}
 
 		public void VideoSkipped(){
