@@ -245,11 +245,11 @@ namespace ProjectCoffee
             PlayerPrefs.SetInt("minutesNextGift", nextTime.Minute);
             PlayerPrefs.SetInt("secondsNextGift", nextTime.Second);
 
-            System.TimeSpan deltaTime = System.DateTime.Now.Subtract(nextTime);
             if (androidPushManager == null)
             {
                 return;
             }
+            System.TimeSpan deltaTime = System.DateTime.Now.Subtract(nextTime);
             androidPushManager.ClearLocalNotifications();
             // Subtracting now minus nextTime gives a negative span, so it is negated to a positive
             // delay.
